@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+public class HoverSoundManager : MonoBehaviour
+{
+    [SerializeField] private AudioClip hoverSoundEffect;
+    [SerializeField] private AudioClip clickSoundEffect;
+
+    /// <summary>
+    /// Sound components are added once, at Start. Buttons created under this object later get no
+    /// sounds, and each button gets its own component with the same two clips.
+    /// </summary>
+    void Start()
+    {
+        // Get all the buttons
+        Button[] buttons = GetComponentsInChildren<Button>();
+
+        // Add the script to all buttons
+        foreach (Button btn in buttons)
+        {
+            HoverAndClickSound hoverSoundEffect = btn.gameObject.AddComponent<HoverAndClickSound>();
+            hoverSoundEffect.hoverSoundEffect = this.hoverSoundEffect;
+            hoverSoundEffect.clickSoundEffect = this.clickSoundEffect;
+        }
+    }
+
+}
