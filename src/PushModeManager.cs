@@ -34,7 +34,7 @@ public class PushModeManager : MonoBehaviour
         }
         else
         {
-            Debug.Log($"Push mode is already occupied by {player.name}");
+            Debug.Log($"Push mode is already occupied by {currentPusher.name}");
         }
     }
 
