@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -26,7 +27,7 @@ public class SoundTests : SceneTest
         PlayerPrefs.SetFloat("SoundFXVolume", 0.5f);
         manager.PlaySoundFXClip(thud, manager.transform, 0.8f);
         manager.PlayRandomSoundFXClip(new[] { crash, crash }, manager.transform, 0.6f);
-        Assert.Equal(new[] { (thud, 0.4f), (crash, 0.3f) }, System.Linq.Enumerable.Select(SoundFX(), source => (source.clip, source.volume)));
+        Assert.Equal(new[] { (thud, 0.4f), (crash, 0.3f) }, SoundFX().Select(source => (source.clip, source.volume)));
         Frames(30);
         Assert.Equal(2, SoundFX().Length);
         Frames(31);
