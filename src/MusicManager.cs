@@ -30,7 +30,10 @@ public class MusicManager : MonoBehaviour
     public void Update()
     {
         // Update the Music volume level based on slider change
-        musicSource.volume = applyMusicVolume(1f);
+        if (musicSource != null)
+        {
+            musicSource.volume = applyMusicVolume(1f);
+        }
     }
     /// <summary>
     /// The base volume is multiplied by the saved slider value, for example 1 × 0.5 = 0.5. It is

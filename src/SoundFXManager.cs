@@ -11,6 +11,7 @@ public class SoundFXManager : MonoBehaviour
     [SerializeField] private AudioSource soundFXObject;
     private bool isBoulderSoundPlaying = false;
     private AudioSource boulderSound;
+    private Coroutine boulderSoundRoutine;
 
     public void Awake()
     {
@@ -83,7 +84,7 @@ public class SoundFXManager : MonoBehaviour
             float clipLength = audioSource.clip.length;
             // The flag is cleared once the clip length has elapsed, which allows the next boulder
             // sound.
-            StartCoroutine(WaitUntilDelete(clipLength));
+            boulderSoundRoutine = StartCoroutine(WaitUntilDelete(clipLength));
         }
     }
 
@@ -100,14 +101,15 @@ public class SoundFXManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// This stops the sound early. The pending coroutine later finds boulderSound already gone and
-    /// only clears the flag again.
+    /// This stops the sound early and cancels the pending coroutine, so it can't end a later
+    /// boulder sound.
     /// </summary>
     public void StopBoulderSoundFX()
     {
         if (isBoulderSoundPlaying)
         {
             isBoulderSoundPlaying = false;
+            StopCoroutine(boulderSoundRoutine);
             if (boulderSound != null)
             {
                 Destroy(boulderSound.gameObject);

@@ -17,7 +17,7 @@ namespace StandIn
         internal static int activeScene = -1;
         internal static int? pendingScene;
         internal static KeyCode keyDown;
-        static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object target, float time)> destroys = new List<(Object, float)>();
         static float clock; // scaled seconds since the start
 

@@ -181,6 +181,7 @@ namespace UnityEngine
     public class MonoBehaviour : Component
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.Run(this, routine);
+        public void StopCoroutine(Coroutine routine) => Engine.coroutines.Remove(routine);
 
         // Unity calls its messages whether they are public or private
         internal void Send(string message)

@@ -41,5 +41,10 @@ public class SoundTests : SceneTest
         Assert.Empty(SoundFX());
         manager.PlayBoulderSoundFX(thud, manager.transform, 1f);
         Assert.Single(SoundFX());
+        Frames(30);
+        manager.StopBoulderSoundFX();
+        manager.PlayBoulderSoundFX(thud, manager.transform, 1f);
+        Frames(45);
+        Assert.Single(SoundFX());
     }
 }
