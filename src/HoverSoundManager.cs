@@ -19,9 +19,9 @@ public class HoverSoundManager : MonoBehaviour
         // Add the script to all buttons
         foreach (Button btn in buttons)
         {
-            HoverAndClickSound hoverSoundEffect = btn.gameObject.AddComponent<HoverAndClickSound>();
-            hoverSoundEffect.hoverSoundEffect = this.hoverSoundEffect;
-            hoverSoundEffect.clickSoundEffect = this.clickSoundEffect;
+            HoverAndClickSound hoverAndClickSound = btn.gameObject.AddComponent<HoverAndClickSound>();
+            hoverAndClickSound.hoverSoundEffect = hoverSoundEffect;
+            hoverAndClickSound.clickSoundEffect = clickSoundEffect;
         }
     }
 
