@@ -144,29 +144,29 @@ public class Map : MonoBehaviour
             Debug.LogError("No respawnpoints provided", respawningObject);
         }
         Vector3 boulderTopPos = boulder.HighestPosition;
-        Vector3 lowestGoodSpawnPoint = new Vector3(0, float.MinValue, 0);
-        Vector3 highestSpawnPoint = new Vector3(0, float.MaxValue, 0);
+        Vector3 highestGoodSpawnPoint = new Vector3(0, float.MinValue, 0);
+        Vector3 lowestSpawnPoint = new Vector3(0, float.MaxValue, 0);
         foreach (RespawnPoint respawnPoint in respawnPoints)
         {
             if (IsFurtherUpThan(boulderTopPos, respawnPoint.SpawnPoint) &&
-                IsFurtherUpThan(respawnPoint.SpawnPoint, lowestGoodSpawnPoint))
+                IsFurtherUpThan(respawnPoint.SpawnPoint, highestGoodSpawnPoint))
             {
-                lowestGoodSpawnPoint = respawnPoint.SpawnPoint;
+                highestGoodSpawnPoint = respawnPoint.SpawnPoint;
             }
-            if (IsFurtherUpThan(highestSpawnPoint, respawnPoint.SpawnPoint))
+            if (IsFurtherUpThan(lowestSpawnPoint, respawnPoint.SpawnPoint))
             {
-                highestSpawnPoint = respawnPoint.SpawnPoint;
+                lowestSpawnPoint = respawnPoint.SpawnPoint;
             }
         }
         // float.MinValue is the "none found" marker. An empty array also falls through to the else
         // branch.
-        if (lowestGoodSpawnPoint.y != float.MinValue)
+        if (highestGoodSpawnPoint.y != float.MinValue)
         {
-            return lowestGoodSpawnPoint;
+            return highestGoodSpawnPoint;
         }
         else
         {
-            return highestSpawnPoint;
+            return lowestSpawnPoint;
         }
     }
 
