@@ -194,15 +194,15 @@ public class Map : MonoBehaviour
         Vector3 projB = Vector3.Project(B, segmentTransform);
 
         // compare height on the mountain
-        float alt = projA.magnitude * Mathf.Sign(
+        float heightA = projA.magnitude * Mathf.Sign(
             Vector3.Dot(projA, segmentTransform)
             ); //this sign mess determines if both vectors are facing up the same side of the mountain
         
-        float blt = projB.magnitude * Mathf.Sign(
+        float heightB = projB.magnitude * Mathf.Sign(
             Vector3.Dot(projB, segmentTransform)
             );
 
-        return alt - blt;
+        return heightA - heightB;
     }
 
     public float CurrentHeight
