@@ -43,16 +43,16 @@ public class SoundFXManager : MonoBehaviour
         Destroy(audioSource.gameObject, clipLength);
     }
 
-    public void PlayRandomSoundFXClip(AudioClip[] audioClip, Transform spawnTransform, float volume)
+    public void PlayRandomSoundFXClip(AudioClip[] audioClips, Transform spawnTransform, float volume)
     {
         // assign a random index
-        int rand = Random.Range(0, audioClip.Length);
+        int rand = Random.Range(0, audioClips.Length);
 
         // spawn in gameobject
         AudioSource audioSource = Instantiate(soundFXObject, spawnTransform.position, Quaternion.identity);
 
         // assign the audioclip
-        audioSource.clip = audioClip[rand];
+        audioSource.clip = audioClips[rand];
 
         audioSource.volume = applySoundFXVolume(volume);
 
