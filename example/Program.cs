@@ -43,7 +43,7 @@ public static class Program
         switch (words[0])
         {
             case "wait":
-                for (int i = 0; i < Math.Round(Number(words[1]) * 60f); i++)
+                for (int i = 0; i < Math.Round(Number(words[1]) / FrameTime); i++)
                 {
                     Engine.Frame(FrameTime);
                 }
